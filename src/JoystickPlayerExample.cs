@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class JoystickPlayerExample : MonoBehaviour {
+    public float speed;
+    public VariableJoystick variableJoystick;
+    public Rigidbody rb;
+    public void FixedUpdate() {
+        Vector3 direction = Vector3.forward * variableJoystick.Vertical + Vector3.right * variableJoystick.Horizontal;
+        // VelocityChange ignores mass, so each physics step adds speed times fixedDeltaTime to the
+        // velocity.
+        rb.AddForce(direction * speed * Time.fixedDeltaTime, ForceMode.VelocityChange);
+    }
+}
