@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class DynamicJoystick : Joystick {
+public class DynamicJoystick : VirtualJoystick {
     [SerializeField] private float moveThreshold = 1f;
     public float MoveThreshold {
         get {  return moveThreshold; }

@@ -37,7 +37,7 @@ public class EnemyController : MonoBehaviour
 
     private void Start()
     {
-
+        CurrentState = new Idle_State(this);
     }
 
     public void Init(EnemyData data)

@@ -2,6 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Adds nothing to Joystick and uses the base behaviour unchanged.
+/// Adds nothing to VirtualJoystick and uses the base behaviour unchanged.
 /// </summary>
-public class FixedJoystick : Joystick { }
+public class FixedJoystick : VirtualJoystick { }

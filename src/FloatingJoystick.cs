@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public class FloatingJoystick : Joystick {
+public class FloatingJoystick : VirtualJoystick {
     /// <summary>
     /// Hidden until touched; each press re-centres the background under the pointer.
     /// </summary>

@@ -75,7 +75,7 @@ public class SpawnController : MonoBehaviour
             // has one.
             if (!go.TryGetComponent(out ec)) // 몬스터는 항상 이동의 책임이 필요
             {
-                go.AddComponent<EnemyController>();
+                ec = go.AddComponent<EnemyController>();
             }
             var status = go.GetComponent<Status_Enemy>();
             if (status == null)
@@ -84,6 +84,7 @@ public class SpawnController : MonoBehaviour
             }
             // Data is set on the prototype, so every clone copies the same status.
             status.Data = enemyData.status;
+            ec.Init(enemyData);
             _prototypes[key] = go;
         }
     }
