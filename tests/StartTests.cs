@@ -43,11 +43,11 @@ public class StartTests : Game
         var stats = data.LoadSingle<PlayerDataLoader, Data_Status_Player>("Data/PlayerData");
         Engine.Quit();
 
+        Assert.Empty(Engine.Live());
         Assert.NotSame(stats, data.LoadSingle<PlayerDataLoader, Data_Status_Player>("Data/PlayerData"));
 
         Assert.Null(input.MoveAction);
         Assert.Null(input.InputAction);
         Assert.Null(input.JoyStick);
-        Assert.Empty(Engine.Live());
     }
 }
