@@ -20,7 +20,7 @@ public class Movement_Ground : Movement_Base
     {
         // _agent.remainingDistance는 _agent.destination 까지의 남은 거리라고 보면 됨
         // 조건 설명 : 이동 중이고, 경로 계산이 끝나고, 남은 거리가 정지 거리 이하이면 멈추는 조건
-        if (IsMoving() && !_agent.pathPending && _agent.hasPath && _agent.remainingDistance <= _agent.stoppingDistance)
+        if (_agent != null && _agent.isOnNavMesh && !_agent.isStopped && !_agent.pathPending && _agent.hasPath && _agent.remainingDistance <= _agent.stoppingDistance)
         {
             Stop();
         }

@@ -177,8 +177,9 @@ public class PlayerController : MonoBehaviour
             if (_agent.pathPending) return;
             if (!_agent.hasPath) return;
 
-            // Velocity is zeroed so leftover joystick momentum does not fight the agent.
-            _rigidbody.linearVelocity = Vector3.zero;
+            // The agent only plans, so the body takes its desired velocity, which also replaces any
+            // leftover joystick momentum.
+            _rigidbody.linearVelocity = _agent.desiredVelocity;
             // 타겟 방향 바라보기
             if (_agent.desiredVelocity.sqrMagnitude > 0.1f)
             {
@@ -280,8 +281,9 @@ public class PlayerController : MonoBehaviour
     private float _rotationSpeed = 10f;
     private void OnMove(Vector2 direction)
     {
-        // Any stick event, including a zero vector, cancels automatic navigation, since the input
-        // manager sends one every frame while a joystick exists.
+        // The input manager sends a zero vector every frame while a joystick exists, so only a
+        // moved stick cancels automatic navigation.
+        if (_controlMode == ControlMode.AI && direction == Vector2.zero) return;
         SetControlMode(ControlMode.Player);
 
         float rawMagnitude = direction.magnitude;
@@ -343,7 +345,7 @@ public class PlayerController : MonoBehaviour
     private void EquipWeapon(Transform transform, string path)
     {
         // Instantiate returns null when the prefab is missing, and the next line then throws.
-        GameObject weapon = Manager.Resource.Instantiate(path);
+        GameObject weapon = Manager.Resource.Instantiate(path, transform);
         weapon.transform.SetParent(transform);
         weapon.transform.localPosition = Vector3.zero;
         weapon.transform.localRotation = Quaternion.identity;

@@ -16,6 +16,12 @@ public static class Program
         Console.WriteLine($"joystick centre {GameSceneFile.Stick}, radius {GameSceneFile.StickRadius}; attack button {GameSceneFile.AttackButton}; skill button {GameSceneFile.SkillButton}; screen 1920x1080");
         Console.WriteLine(Help);
         Engine.Step();
+        var enemies = Enemies();
+        for (int i = 0; i < enemies.Length; i++)
+        {
+            int index = i;
+            enemies[i].GetComponent<DetectionSystem>().OnDetectionStageChanged += stage => Console.WriteLine($"frame {Engine.Frame}: enemy {index} detection {stage}");
+        }
         Console.WriteLine(State());
         string line;
         while ((line = Console.ReadLine()) != null)
