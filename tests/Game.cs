@@ -14,7 +14,8 @@ public abstract class Game
         Engine.Reset();
         Engine.Logged = Log.Add;
         GameSceneFile.Load(joystick);
-        Engine.Step();
+        // The enemies spawned in the first frame start in the second.
+        Engine.Step(2);
     }
 
     protected static GameObject Player => GameObject.Find("Player");

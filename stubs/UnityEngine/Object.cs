@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         [NonSerialized] private string _name;
         [NonSerialized] internal bool _destroyed;
-        public string name { get => _name; set => _name = value; }
+        public virtual string name { get => _name; set => _name = value; }
 
         // A destroyed object compares equal to null, as in Unity.
         static bool Dead(Object o) => ReferenceEquals(o, null) || o._destroyed;
@@ -102,6 +102,7 @@ namespace UnityEngine
         [NonSerialized] internal bool _awoken, _started;
         public GameObject gameObject => _go;
         public Transform transform => _go.transform;
+        public override string name { get => _go.name; set => _go.name = value; }
         public T GetComponent<T>() => _go.GetComponent<T>();
         public bool TryGetComponent<T>(out T component) => _go.TryGetComponent(out component);
         public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
