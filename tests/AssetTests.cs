@@ -49,7 +49,7 @@ public class AssetTests : Game
 
         Assert.True(coin.activeSelf);
         Assert.Same(Player.transform, coin.transform.parent);
-        Assert.Equal(0, GameObject.Find("@Pool_Root").transform.Cast<Transform>().Single(t => t.name == "Coin_Root").childCount);
+        Assert.Equal(0, GameObject.Find("@Pool_Root").transform.Cast<Transform>().Single(t => t.name == "Coin_Root").Cast<Transform>().Count());
     }
 
     [Fact]
@@ -64,14 +64,14 @@ public class AssetTests : Game
         Manager.Pool.Pop("Prefabs/Shield");
         Assert.True(first.activeSelf);
         Assert.Same(Player.transform, first.transform.parent);
-        Assert.Equal(0, root.childCount);
+        Assert.Equal(0, root.Cast<Transform>().Count());
 
         Manager.Pool.Pop("Prefabs/Shield");
-        Assert.Equal(4, root.childCount);
+        Assert.Equal(4, root.Cast<Transform>().Count());
 
         Manager.Pool.Push(first);
         Assert.False(first.activeSelf);
-        Assert.Equal(5, root.childCount);
+        Assert.Equal(5, root.Cast<Transform>().Count());
     }
 
     [Fact]

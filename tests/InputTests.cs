@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -96,7 +97,7 @@ public class FloatingJoystickTests : Game
     [Fact]
     public void AppearsUnderTheTouchAndHidesOnRelease()
     {
-        var background = GameObject.Find("Joystick").transform.GetChild(0);
+        var background = GameObject.Find("Joystick").transform.Cast<Transform>().First();
         Assert.False(background.gameObject.activeSelf);
         Drag(new Vector2(300, 200), new Vector2(300, 300));
         Assert.True(background.gameObject.activeSelf);
@@ -115,7 +116,7 @@ public class DynamicJoystickTests : Game
     [Fact]
     public void FollowsADragPastMoveThreshold()
     {
-        var background = (RectTransform)GameObject.Find("Joystick").transform.GetChild(0);
+        var background = (RectTransform)GameObject.Find("Joystick").transform.Cast<Transform>().First();
         Drag(new Vector2(300, 200), new Vector2(450, 200));
         // 1.5 radii out with a threshold of 1: the background moves half a radius toward the touch.
         Assert.Equal(new Vector2(-130, -70), background.anchoredPosition);
@@ -131,7 +132,7 @@ public class VariableJoystickTests : Game
     public void ActsAsItsTypeAndPushesTheExamplesBody()
     {
         var stick = (VariableJoystick)Manager.Input.JoyStick;
-        var background = (RectTransform)GameObject.Find("Joystick").transform.GetChild(0);
+        var background = (RectTransform)GameObject.Find("Joystick").transform.Cast<Transform>().First();
         Drag(new Vector2(300, 200), new Vector2(300, 300));
         Assert.Equal(Vector2.zero, background.anchoredPosition);
         Release();

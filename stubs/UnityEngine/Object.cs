@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && Dead(this);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static GameObject Instantiate(GameObject original) => Engine.Clone(original, null, null);
         public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Clone(original, parent, null);
@@ -51,12 +50,10 @@ namespace UnityEngine
             foreach (Type type in components.Where(t => t != typeof(RectTransform))) AddComponent(type);
         }
         public Transform transform => (Transform)_components[0];
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -141,8 +138,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
         public Vector3 position
         {
             get => _parent == null ? localPosition : _parent.position + _parent.rotation * localPosition;

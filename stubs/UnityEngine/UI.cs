@@ -10,7 +10,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public static Camera main =>
-            Engine.Live().Where(g => g.activeInHierarchy && g.CompareTag("MainCamera"))
+            Engine.Live().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
                 .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
     }
 
