@@ -55,7 +55,7 @@ public class AttackController : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
-        if (_weapon != null && other == _weapon)
+        if (_weapon != null)
         {
             _weapon.enabled = false;
         }

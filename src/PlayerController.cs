@@ -313,7 +313,7 @@ public class PlayerController : MonoBehaviour
 
         if (rawMagnitude < 0.1f)
         {
-            _rigidbody.linearVelocity = Vector3.zero;
+            _rigidbody.linearVelocity = new Vector3(0f, _rigidbody.linearVelocity.y, 0f);
             return;
         }
 
@@ -337,8 +337,10 @@ public class PlayerController : MonoBehaviour
             );
         }
         // Moves along the current facing, not moveDir, so the player curves while the turn catches
-        // up.
-        _rigidbody.linearVelocity = transform.forward * moveSpeed;
+        // up; the vertical velocity is kept for gravity.
+        Vector3 velocity = transform.forward * moveSpeed;
+        velocity.y = _rigidbody.linearVelocity.y;
+        _rigidbody.linearVelocity = velocity;
     }
 
     // 무기 장착 함수
@@ -369,6 +371,12 @@ public class PlayerController : MonoBehaviour
 
     private void OnDestroy()
     {
+        Manager.Input.MoveAction -= OnMove;
+        if (Manager.Input.Buttons != null)
+        {
+            Manager.Input.Buttons.OnAttackButtonClicked -= OnAttack;
+            Manager.Input.Buttons.OnSkillButtonClicked -= OnSkill;
+        }
     }
 
     //======== 애니메이션 함수 시작 ========//

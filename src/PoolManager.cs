@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Unity.VisualScripting;
 using UnityEngine;
 
 public class PoolManager : IManager
@@ -100,8 +101,9 @@ public class PoolManager : IManager
         {
             GameObject go = GameObject.Instantiate(original) as GameObject;
             go.name = original.name;
-            // The Poolable path is what lets Push find the right pool later.
-            go.AddComponent<Poolable>().Path = _path;
+            // The Poolable path is what lets Push find the right pool later; a prefab's own
+            // Poolable is reused.
+            go.GetOrAddComponent<Poolable>().Path = _path;
             return go;
         }
 

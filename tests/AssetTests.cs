@@ -49,7 +49,13 @@ public class AssetTests : Game
 
         Assert.True(coin.activeSelf);
         Assert.Same(Player.transform, coin.transform.parent);
-        Assert.Equal(0, GameObject.Find("@Pool_Root").transform.Cast<Transform>().Single(t => t.name == "Coin_Root").Cast<Transform>().Count());
+        Transform root = GameObject.Find("@Pool_Root").transform.Cast<Transform>().Single(t => t.name == "Coin_Root");
+        Assert.Equal(0, root.Cast<Transform>().Count());
+
+        Manager.Pool.Push(coin);
+        Engine.Step();
+        Assert.True(coin != null);
+        Assert.Same(root, coin.transform.parent);
     }
 
     [Fact]

@@ -32,11 +32,25 @@ public class PlayerTests : Game
     }
 
     [Fact]
-    public void StickMovesAndTurnsInTheCamerasFrame()
+    public void StickMovesAndTurnsInTheCamerasFrameKeepingFall()
     {
+        var body = Player.GetComponent<Rigidbody>();
+        body.linearVelocity = new Vector3(0, -1, 0);
         Drag(Stick, Stick + new Vector2(100, 0), 60);
         Assert.True(Player.transform.position.x > 5);
         Assert.Equal(90f, Vector3.Angle(Vector3.forward, Player.transform.forward), 0);
+        Assert.Equal(-1f, body.linearVelocity.y);
+        Release();
+        Engine.Step();
+        Assert.Equal(new Vector3(0, -1, 0), body.linearVelocity);
+    }
+
+    [Fact]
+    public void DestroyedPlayerLeavesTheInput()
+    {
+        UnityEngine.Object.Destroy(Player);
+        Engine.Step();
+        Assert.Null(Manager.Input.MoveAction);
     }
 
     [Fact]
