@@ -45,8 +45,7 @@ public class DataManager : IManager
     private TLoader LoadJson<TLoader, T>(string path) where TLoader : ILoader<T>
     {
         // A missing TextAsset makes .text throw.
-        TLoader loader = JsonUtility.FromJson<TLoader>(Manager.Resource.Load<TextAsset>(path).text);
-        return loader;
+        return JsonUtility.FromJson<TLoader>(Manager.Resource.Load<TextAsset>(path).text);
     }   
 
     public void Clear()

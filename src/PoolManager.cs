@@ -99,7 +99,7 @@ public class PoolManager : IManager
 
         private GameObject Create(GameObject original)
         {
-            GameObject go = GameObject.Instantiate(original) as GameObject;
+            GameObject go = GameObject.Instantiate(original);
             go.name = original.name;
             // The Poolable path is what lets Push find the right pool later; a prefab's own
             // Poolable is reused.
