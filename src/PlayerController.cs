@@ -287,7 +287,7 @@ public class PlayerController : MonoBehaviour
         SetControlMode(ControlMode.Player);
 
         float rawMagnitude = direction.magnitude;
-        bool _isRunning = rawMagnitude > _runTriggerRatio;
+        bool isRunning = rawMagnitude > _runTriggerRatio;
         float moveSpeed = 0f;
         // Below 0.1 counts as idle. Up to the run ratio, speed rises linearly to MoveSpeed; above
         // it, speed rises to twice MoveSpeed. With ratio 0.6 and MoveSpeed 4: magnitude 0.3 gives
@@ -308,7 +308,7 @@ public class PlayerController : MonoBehaviour
 
         _agent.speed = moveSpeed;
 
-        _mAnimator.SetValue(AnimatorParam.run, _isRunning);
+        _mAnimator.SetValue(AnimatorParam.run, isRunning);
         _mAnimator.SetValue(AnimatorParam.speed, moveSpeed);
 
         if (rawMagnitude < 0.1f)
@@ -344,11 +344,11 @@ public class PlayerController : MonoBehaviour
     }
 
     // 무기 장착 함수
-    private void EquipWeapon(Transform transform, string path)
+    private void EquipWeapon(Transform socket, string path)
     {
         // Instantiate returns null when the prefab is missing, and the next line then throws.
-        GameObject weapon = Manager.Resource.Instantiate(path, transform);
-        weapon.transform.SetParent(transform);
+        GameObject weapon = Manager.Resource.Instantiate(path, socket);
+        weapon.transform.SetParent(socket);
         weapon.transform.localPosition = Vector3.zero;
         weapon.transform.localRotation = Quaternion.identity;
         weapon.transform.localScale = Vector3.one;
