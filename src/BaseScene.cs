@@ -5,7 +5,7 @@ using static VirtualButtons;
 
 public abstract class BaseScene : MonoBehaviour
 {
-    public Define.Scene _sceneType { get; protected set; }
+    public Define.Scene SceneType { get; protected set; }
 
     protected Canvas _canvas;
 

@@ -3,7 +3,7 @@ public class GameScene : BaseScene
     protected override void Init()
     {
         base.Init();
-        _sceneType = Define.Scene.Game;
+        SceneType = Define.Scene.Game;
     }
 
     public override void Clear()

@@ -16,7 +16,7 @@ public class StartTests : Game
         Assert.NotNull(GameObject.Find("@Pool_Root"));
         Assert.Same(EventSystem.current, GameObject.Find("@EventSystem").GetComponent<EventSystem>());
         Assert.Single(Engine.Live(), g => g.name == "@Canvas");
-        Assert.Equal(Define.Scene.Game, Object.FindFirstObjectByType<GameScene>()._sceneType);
+        Assert.Equal(Define.Scene.Game, Object.FindFirstObjectByType<GameScene>().SceneType);
     }
 
     [Fact]
